@@ -1,0 +1,22 @@
+using DG.Tweening;
+using UnityEngine;
+
+public class ZamanTopu : MonoBehaviour
+{
+	private void OnFingerDown(FingerDownEvent e)
+	{
+		this.ZKazan();
+	}
+
+	private void ZKazan()
+	{
+		RandomSpawn.inst.ExtraZamanKazan();
+		AudioManager.inst.ExtraTime();
+		if(ExtraZaman.inst.dur != null)
+		{
+			ExtraZaman.inst.dur.Kill(false);
+		}
+		// Moves the ball off screen at once, since the duration is zero.
+		base.transform.DOMove(new Vector3(-1255f, -444f, 0f), 0f, false);
+	}
+}
