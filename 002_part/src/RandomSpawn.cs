@@ -387,7 +387,7 @@ public class RandomSpawn : MonoBehaviour
 
 	public void GameOver()
 	{
-		PlayerPrefs.SetInt("Kere", Kere++);
+		PlayerPrefs.SetInt("Kere", ++Kere);
 		PlayerPrefs.Save();
 		GuiEngine.inst.Invert();
 		((Tween)ExtraZaman.inst.dur).Kill(true);
@@ -416,11 +416,11 @@ public class RandomSpawn : MonoBehaviour
 			NewHs.Play();
 			AudioManager.inst.NewHighScoreA();
 		}
-		PolyAnalytics.inst.RecordGamePlayed((long)Score.Value);
+		PolyAnalytics.inst.RecordGamePlayed(Score.Value);
 		if(Score.Value > 0)
 		{
 			string androidLeaderboard1Id = PolyPlatform.inst.ANDROID_LEADERBOARD_1_ID;
-			PolyPlatform.inst.ReportScoreWithID(androidLeaderboard1Id, (double)Score.Value);
+			PolyPlatform.inst.ReportScoreWithID(androidLeaderboard1Id, (long)Score.Value);
 		}
 		PolyPlatform.inst.Score = (long)Score.Value;
 		AchievementController(Score.Value);

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 public enum eScreenResolution
@@ -151,4 +152,22 @@ public enum eiOSScreenType
 public enum eiOSVersion
 {
     NonIOS = -1, Unknown = 0, iOS3 = 1, iOS4 = 2, iOS5 = 3, iOS6 = 4, iOS7 = 5, iOS8 = 6
+}
+
+/// <summary>
+/// Holds one named variable with one value per platform and edition.
+/// </summary>
+[Serializable]
+public class UPVariableItem
+{
+    public string VariableName;
+    public List<UPVariableBase> VarItems = new List<UPVariableBase>();
+}
+
+[Serializable]
+public class UPVariableBase
+{
+    public eUniPlatform Platform;
+    public eUniEdition Edition;
+    public string Value;
 }
