@@ -15,7 +15,7 @@ public static class Program
 		Engine.Run(0.5f);
 		var screen = Screenful();
 		Console.WriteLine(scene.Status());
-		Console.WriteLine("on screen: " + string.Join(", ", screen.Keys));
+		Console.WriteLine("on screen: " + string.Join(", ", screen.Select(p => p.Value == "" ? p.Key : p.Key + ": " + p.Value)));
 		string line;
 		while (!Engine.HasQuit && (line = Console.ReadLine()) != null)
 		{
