@@ -10,9 +10,9 @@ using System.Text.Json;
 
 namespace UnityEngine
 {
-	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
-	public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer }
-	public enum SystemLanguage { English, Turkish }
+	public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
+	public enum RuntimePlatform { OSXEditor, IPhonePlayer, Android }
+	public enum SystemLanguage { English }
 	public enum KeyCode { Escape }
 	public enum TextureFormat { ETC2_RGBA8 }
 
@@ -152,15 +152,8 @@ namespace UnityEngine
 
 	public class Animation : Behaviour
 	{
-		public bool isPlaying { get; private set; }
-
-		public void Play()
-		{
-			isPlaying = true;
-			Engine.Show("animation: " + name);
-		}
-
-		public void Stop() { isPlaying = false; }
+		public void Play() { Engine.Show("animation: " + name); }
+		public void Stop() { }
 	}
 
 	public class AudioSource : Behaviour
@@ -177,11 +170,9 @@ namespace UnityEngine
 
 	public class Sprite : Object
 	{
-		public Texture2D texture { get; private set; }
-
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
 		{
-			return new Sprite { texture = texture };
+			return new Sprite();
 		}
 	}
 
