@@ -26,12 +26,8 @@ namespace UnityEngine
 				g.DestroyNow();
 			else if (obj is Component c && c.gameObject != null)
 			{
-				if (c is MonoBehaviour m && m.awoken)
-				{
-					if (c.gameObject.activeInHierarchy)
-						Engine.Send(m, "OnDisable");
-					Engine.Send(m, "OnDestroy");
-				}
+				if (c is MonoBehaviour m)
+					Engine.Destroyed(m, c.gameObject.activeInHierarchy);
 				c.gameObject.components.Remove(c);
 				c.gameObject = null;
 			}
@@ -190,12 +186,8 @@ namespace UnityEngine
 			for (int i = transform.childCount - 1; i >= 0; i--)
 				transform.GetChild(i).gameObject.DestroyNow();
 			bool active = activeInHierarchy;
-			foreach (var m in components.OfType<MonoBehaviour>().Where(m => m.awoken).ToList())
-			{
-				if (active)
-					Engine.Send(m, "OnDisable");
-				Engine.Send(m, "OnDestroy");
-			}
+			foreach (var m in components.OfType<MonoBehaviour>().ToList())
+				Engine.Destroyed(m, active);
 			Engine.Stop(c => c.owner.gameObject == this);
 			destroyed = true;
 			transform.parent = null;
@@ -256,7 +248,7 @@ namespace UnityEngine
 
 	public static class Time
 	{
-		public static float deltaTime { get; internal set; }
+		public static float deltaTime { get { return Engine.FrameTime; } }
 		public static float time { get { return (float)Engine.now; } }
 	}
 
@@ -326,7 +318,6 @@ namespace UnityEngine
 		public static void Step()
 		{
 			frame++;
-			Time.deltaTime = FrameTime;
 			now += FrameTime;
 			foreach (var m in Behaviours().Where(m => !m.started))
 			{
@@ -371,6 +362,16 @@ namespace UnityEngine
 			}
 			if (m.gameObject != null && m.enabled)
 				Send(m, "OnEnable");
+		}
+
+		/// <summary>OnDisable if it was active, then OnDestroy, for a behaviour that has woken.</summary>
+		internal static void Destroyed(MonoBehaviour m, bool active)
+		{
+			if (!m.awoken)
+				return;
+			if (active)
+				Send(m, "OnDisable");
+			Send(m, "OnDestroy");
 		}
 
 		internal static void ActiveChanged(GameObject g, bool was)
