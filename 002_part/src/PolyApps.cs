@@ -138,18 +138,24 @@ public class PolyApps : MonoBehaviour
     {
         WWW www = new WWW(url);
         yield return www;
-        if (!string.IsNullOrEmpty(www.error))
+        try
         {
-            if (OnError != null)
-                OnError(www.error);
+            if (!string.IsNullOrEmpty(www.error))
+            {
+                if (OnError != null)
+                    OnError(www.error);
+            }
+            else
+            {
+                if (OnSuccess != null)
+                    OnSuccess(www.text);
+            }
         }
-        else
+        finally
         {
-            if (OnSuccess != null)
-                OnSuccess(www.text);
+            www.Dispose();
+            www = null;
         }
-        www.Dispose();
-        www = null;
     }
 	
 	public void DownloadTexture(string url, string cacheKey)

@@ -167,8 +167,12 @@ public class PolyPlatform : MonoBehaviour
 
             CreateAdMob(topSide);
 
-            // The handlers are added on every call, so calling this twice makes each event fire
-            // its handler twice.
+            // Each handler is removed before it is added, so a second call does not make an
+            // event fire its handler twice.
+            AdMobPlugin.AdLoaded -= AdMobPlugin_AdLoaded;
+            AdMobPlugin.InterstitialLoaded -= AndroidAdMobPlugin_InterstitialLoaded;
+            AdMobPlugin.InterstitialClosed -= AdMobPlugin_InterstitialClosed;
+            AdMobPlugin.InterstitialFailedToLoad -= AdMobPlugin_InterstitialFailedToLoad;
             AdMobPlugin.AdLoaded += AdMobPlugin_AdLoaded;
             AdMobPlugin.InterstitialLoaded += AndroidAdMobPlugin_InterstitialLoaded;
             AdMobPlugin.InterstitialClosed += AdMobPlugin_InterstitialClosed;
@@ -302,13 +306,19 @@ public class PolyPlatform : MonoBehaviour
     }
 
     /// <summary>
-    /// AdLoaded is not removed here, so it stays subscribed after the object is disabled.
+    /// AdLoaded is not removed here, so it stays subscribed while the object is disabled;
+    /// OnDestroy removes it.
     /// </summary>
     void OnDisable()
     {
         AdMobPlugin.InterstitialLoaded -= AndroidAdMobPlugin_InterstitialLoaded;
         AdMobPlugin.InterstitialClosed -= AdMobPlugin_InterstitialClosed;
         AdMobPlugin.InterstitialFailedToLoad -= AdMobPlugin_InterstitialFailedToLoad;
+    }
+
+    void OnDestroy()
+    {
+        AdMobPlugin.AdLoaded -= AdMobPlugin_AdLoaded;
     }
 
     void OnAdAvailabilityChange(bool available, string zone_id)
@@ -456,7 +466,7 @@ public class PolyPlatform : MonoBehaviour
         bool result = false;
         using (AndroidJavaClass UnityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
         {
-            AndroidJavaObject currentActivity = UnityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
+            using AndroidJavaObject currentActivity = UnityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
             result = currentActivity.Call<bool>("PGAppInstalled", AndroidBundleID);
         }
         return result;
@@ -472,7 +482,7 @@ public class PolyPlatform : MonoBehaviour
     {
         using (AndroidJavaClass UnityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
         {
-            AndroidJavaObject currentActivity = UnityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
+            using AndroidJavaObject currentActivity = UnityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
             // The title is the Android app name followed by " High Score".
             currentActivity.Call("SocialShare", AppName_ANDROID + " High Score", Text, imagePath, "Share");
         }
