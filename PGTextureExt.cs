@@ -8,11 +8,11 @@ using System.IO;
 /// </summary>
 public static class PGTextureExt
 {
-    public static void Cache(this Texture2D text, string key)
+    public static void Cache(this Texture2D texture, string key)
     {
         string path = CachePath(key);
         if (path == null) return;
-        byte[] textureData = text.EncodeToPNG();
+        byte[] textureData = texture.EncodeToPNG();
         File.WriteAllBytes(path, textureData);
     }
     public static bool isTextureCached(string key)

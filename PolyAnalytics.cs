@@ -35,19 +35,19 @@ public class PolyAnalytics : MonoBehaviour
 		// characters, so every later call returns the same ID.
 		get
 		{
-            string today_id = PlayerPrefs.GetString("PGA_dID", string.Empty);
-			 if(string.IsNullOrEmpty(today_id))
+            string id = PlayerPrefs.GetString("PGA_dID", string.Empty);
+			 if(string.IsNullOrEmpty(id))
 			 {
-				today_id = Guid.NewGuid().ToString();
-				 PlayerPrefs.SetString("PGA_dID",today_id);				
+				id = Guid.NewGuid().ToString();
+				 PlayerPrefs.SetString("PGA_dID",id);				
 			 }
 			 else
-			 if (today_id.Length<10)
+			 if (id.Length<10)
 			 {
-				today_id = Guid.NewGuid().ToString();
-				 PlayerPrefs.SetString("PGA_dID",today_id);				 
+				id = Guid.NewGuid().ToString();
+				 PlayerPrefs.SetString("PGA_dID",id);				 
 			 }
-			return today_id;
+			return id;
 		}
 	}
 	

@@ -69,8 +69,8 @@ public class RandomSpawn : MonoBehaviour
 		SetRnd();
 		Kere = PlayerPrefs.GetInt("Kere", 0);
 		Hs = PlayerPrefs.GetInt("Hs", 0);
-		string text = PlayerPrefs.GetString("Nhs");
-		if(string.IsNullOrEmpty(text))
+		string storedBest = PlayerPrefs.GetString("Nhs");
+		if(string.IsNullOrEmpty(storedBest))
 		{
 			// If there is no encrypted best yet, the plain "Hs" value is used instead. It is only
 			// taken when positive.
@@ -81,19 +81,19 @@ public class RandomSpawn : MonoBehaviour
 		}
 		else
 		{
-			Nhs.Value = GetDValueInt(text);
+			Nhs.Value = GetDValueInt(storedBest);
 		}
 		LevelManager.inst.LevelCont();
 		InScore.text = "Tap";
-		string text2 = PlayerPrefs.GetString("Lev");
-		if(string.IsNullOrEmpty(text2))
+		string storedLevel = PlayerPrefs.GetString("Lev");
+		if(string.IsNullOrEmpty(storedLevel))
 		{
 			// When nothing is stored, play starts at level 1.
 			Lev.Value = 1;
 		}
 		else
 		{
-			Lev.Value = GetDValueInt(text2);
+			Lev.Value = GetDValueInt(storedLevel);
 		}
 	}
 
@@ -233,21 +233,21 @@ public class RandomSpawn : MonoBehaviour
 	{
 		Score.Value++;
 		// Each tap adds Gen/Artan to the extra bar, so it fills in Artan taps.
-		float b = ExtraSure.dimensions.y + Gen / (float)Artan;
+		float extraHeight = ExtraSure.dimensions.y + Gen / (float)Artan;
 		LevelManager.inst.LevelUp();
 		if(Score.Value >= 1)
 		{
 			DOTween.To(() => ExtraSure.dimensions, delegate(Vector2 j)
 			{
 				ExtraSure.dimensions = j;
-			}, new Vector2(ZamanKlinlik, b), 0.01f);
+			}, new Vector2(ZamanKlinlik, extraHeight), 0.01f);
 		}
 		float x = Random.Range(0.1f, 0.9f);
 		float y = Random.Range(0.1f, 0.85f);
-		Vector2 vector = new Vector2(x, y);
-		vector = Camera.main.ViewportToWorldPoint(vector);
+		Vector2 position = new Vector2(x, y);
+		position = Camera.main.ViewportToWorldPoint(position);
 		// Each tap refills the main bar by Gen/25. With Gen 970, that is 38.8.
-		float num = Sure.dimensions.y + Gen / 25f;
+		float sureHeight = Sure.dimensions.y + Gen / 25f;
 		// This is skipped while the full refill tween runs, so two tweens never drive Sure at
 		// once.
 		if(!Zkazan)
@@ -255,9 +255,9 @@ public class RandomSpawn : MonoBehaviour
 			DOTween.To(() => Sure.dimensions, delegate(Vector2 r)
 			{
 				Sure.dimensions = r;
-			}, new Vector2(ZamanKlinlik, num), 0.2f);
+			}, new Vector2(ZamanKlinlik, sureHeight), 0.2f);
 		}
-		Dot.transform.position = new Vector3(vector.x, vector.y, 180f);
+		Dot.transform.position = new Vector3(position.x, position.y, 180f);
 		RandomPowerUp.inst.PowerUp();
 		InScore.text = Score.Value.ToString();
 		Reset++;

@@ -52,15 +52,15 @@ public class UniPlatformVariables : MonoBehaviour
 		{
 			if (item.VariableName.Equals(key))
 			{
-				foreach (var var in item.VarItems)
+				foreach (var varItem in item.VarItems)
 				{
-					if (var.Platform == platform)
+					if (varItem.Platform == platform)
 					{
 						// An edition of All on either side matches any edition; within a key, the
 						// first matching entry wins.
-						if (var.Edition == edition || var.Edition == eUniEdition.All || edition == eUniEdition.All)
+						if (varItem.Edition == edition || varItem.Edition == eUniEdition.All || edition == eUniEdition.All)
 						{
-							value = var.Value;
+							value = varItem.Value;
 							break;
 						}
 					}
