@@ -70,8 +70,7 @@ public class GuiEngine : MonoBehaviour
         SoundToogle.IsOn = AudioManager.inst.SoundOnOff;
 
         // The sound and theme buttons are shown at start only once the stored count is above zero.
-        int Temp = (PlayerPrefs.GetInt("Kere", 0));
-        if (Temp > 0)
+        if (PlayerPrefs.GetInt("Kere", 0) > 0)
         {
             GOSound.SetActive(true);
             GOInvert.SetActive(true);

@@ -220,16 +220,14 @@ public class PolyAnalytics : MonoBehaviour
 	{
 		System.Text.StringBuilder output = new System.Text.StringBuilder();
 		System.Text.RegularExpressions.Regex letters = new System.Text.RegularExpressions.Regex("[A-Za-z]");
-		char c;
-		foreach (char c_Loop in input)
+		foreach (char c in input)
 		{
-			c = c_Loop;
 			if (letters.IsMatch(c.ToString()))
 			{
 				// Clearing bit 32 uppercases the letter; for 'A' (65) this gives (65-52)%26=13,
 				// plus the case bit 0, so 'A' becomes 'N'.
-				int cIndex = (((int)c & ~32) - 52) % 26 + ((int)c & 32);
-				output.Append((char)(cIndex + (int)'A'));
+				int cIndex = ((c & ~32) - 52) % 26 + (c & 32);
+				output.Append((char)(cIndex + 'A'));
 			}
 			else
 			{
@@ -241,12 +239,10 @@ public class PolyAnalytics : MonoBehaviour
 	
 	public static string base64_decode(string s)
 	{
-		var utf8 = System.Text.Encoding.UTF8;
-		return utf8.GetString(Convert.FromBase64String(s));
+		return System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(s));
 	}	
 	public static string base64_encode(string s)
 	{
-		var utf8 = System.Text.Encoding.UTF8;
-		return Convert.ToBase64String(utf8.GetBytes(s));
+		return Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(s));
 	}	
 }

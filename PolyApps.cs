@@ -197,15 +197,13 @@ public class PolyApps : MonoBehaviour
 	{
 		System.Text.StringBuilder output = new System.Text.StringBuilder();
 		Regex letters = new Regex("[A-Za-z]");
-		char c;
 		
-		foreach (char c_Loop in input)
+		foreach (char c in input)
 		{
-			c = c_Loop;
 			if (letters.IsMatch(c.ToString()))
 			{
-				int cIndex = (((int)c & ~32) - 52) % 26 + ((int)c & 32);
-				output.Append((char)(cIndex + (int)'A'));
+				int cIndex = ((c & ~32) - 52) % 26 + (c & 32);
+				output.Append((char)(cIndex + 'A'));
 			}
 			else
 			{
@@ -216,13 +214,11 @@ public class PolyApps : MonoBehaviour
 	}
 	public static string base64_decode(string s)
 	{
-		var utf8 = Encoding.UTF8;
-		return utf8.GetString(Convert.FromBase64String(s));
+		return Encoding.UTF8.GetString(Convert.FromBase64String(s));
 	}
 	public static string base64_encode(string s)
 	{
-		var utf8 = Encoding.UTF8;
-		return Convert.ToBase64String(utf8.GetBytes(s));
+		return Convert.ToBase64String(Encoding.UTF8.GetBytes(s));
 	}
 }
 

@@ -393,29 +393,17 @@ public class PolyPlatform : MonoBehaviour
     /// </summary>
     public void OpenStoreForRating()
     {
-        string url = string.Empty;
-
-        url = ANDROID_STORE_URL;
-
-        Application.OpenURL(url);
+        Application.OpenURL(ANDROID_STORE_URL);
     }
 
     public void OpenPromoteAppPage()
     {
-        string url = string.Empty;
-
-        url = ANDROID_PROMOTE_URL;
-
-        Application.OpenURL(url);
+        Application.OpenURL(ANDROID_PROMOTE_URL);
     }
 
     public void OpenBelnotorDevPage()
     {
-        string url = string.Empty;
-
-        url = ANDROID_DEVPAGE_URL;
-
-        Application.OpenURL(url);
+        Application.OpenURL(ANDROID_DEVPAGE_URL);
     }
 
     public void OpenBelnotorWebSite()

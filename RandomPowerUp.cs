@@ -86,13 +86,13 @@ public class RandomPowerUp : MonoBehaviour
     {
         // Bonus score is 5 to 15 and bonus time 1 to 4, as int Range excludes the upper bound.
         ExtraScRand.Value = (UnityEngine.Random.Range(5, 16));
-        ExtraScoreText.text = ("+" + ExtraScRand.Value).ToString();
+        ExtraScoreText.text = "+" + ExtraScRand.Value;
         ExtraScore.transform.position = new Vector3(Dummy.position.x, Dummy.position.y, Dummy.position.z);
     }
     void KucukTime_()
     {
-        KucukRand = (UnityEngine.Random.Range(1, 5)); ;
-        KucukTimeText.text = ("+" + KucukRand).ToString();
+        KucukRand = (UnityEngine.Random.Range(1, 5));
+        KucukTimeText.text = "+" + KucukRand;
         KucukTime.transform.position = new Vector3(Dummy.position.x, Dummy.position.y, Dummy.position.z);
     }
 

@@ -111,9 +111,7 @@ public class RandomSpawn : MonoBehaviour
 		srnd = string.Empty;
 		for(int i = 0; i < rnd.Length; i++)
 		{
-			int num = rnd[i];
-			char value = (char)num;
-			srnd += value.ToString();
+			srnd += (char)rnd[i];
 		}
 	}
 
@@ -185,7 +183,7 @@ public class RandomSpawn : MonoBehaviour
 		{
 			// The drain rate is Gen / MainSure per second, so a full bar empties in MainSure
 			// seconds. For example, Gen 970 and MainSure 10 drain 97 per second.
-			Sure.dimensions = new Vector2(ZamanKlinlik, Sure.dimensions.y - Time.deltaTime * (Gen / (float)MainSure));
+			Sure.dimensions = new Vector2(ZamanKlinlik, Sure.dimensions.y - Time.deltaTime * (Gen / MainSure));
 			if(Sure.dimensions.y <= 0f)
 			{
 				PlayerPrefs.SetInt("Yeni", 1);
@@ -200,11 +198,11 @@ public class RandomSpawn : MonoBehaviour
 	{
 		// The old countdown is stopped first so freeze time adds up in one timer instead of
 		// running twice. Stopping by name only works because it is also started by name.
-		base.StopCoroutine("_Countdown");
+		StopCoroutine("_Countdown");
 		Ktime += RandomPowerUp.inst.KucukRand;
 		isPlaying = false;
 		KzamanOn = true;
-		base.StartCoroutine("_Countdown");
+		StartCoroutine("_Countdown");
 	}
 
 	private IEnumerator _Countdown()
@@ -233,7 +231,7 @@ public class RandomSpawn : MonoBehaviour
 	{
 		Score.Value++;
 		// Each tap adds Gen/Artan to the extra bar, so it fills in Artan taps.
-		float extraHeight = ExtraSure.dimensions.y + Gen / (float)Artan;
+		float extraHeight = ExtraSure.dimensions.y + Gen / Artan;
 		LevelManager.inst.LevelUp();
 		if(Score.Value >= 1)
 		{
@@ -320,7 +318,7 @@ public class RandomSpawn : MonoBehaviour
 		PreCount.text = precount.ToString();
 		PreCountGO.SetActive(true);
 		PreLevelGO.SetActive(true);
-		base.StartCoroutine(_precount());
+		StartCoroutine(_precount());
 	}
 
 	private IEnumerator _precount()
@@ -390,7 +388,7 @@ public class RandomSpawn : MonoBehaviour
 		PlayerPrefs.SetInt("Kere", ++Kere);
 		PlayerPrefs.Save();
 		GuiEngine.inst.Invert();
-		((Tween)ExtraZaman.inst.dur).Kill(true);
+		ExtraZaman.inst.dur.Kill(true);
 		BuyukZamanTopu.transform.position = new Vector3(-1255f, -444f, 180f);
 		Dot.transform.position = new Vector3(-1157f, -134f, 180f);
 		RandomPowerUp.inst.ResetPowerUps();
@@ -400,7 +398,7 @@ public class RandomSpawn : MonoBehaviour
 		InScore.text = "Tap";
 		ExtraSureBar.SetActive(false);
 		// OyunArasi is called by name, so renaming it breaks this call.
-		base.Invoke("OyunArasi", 2f);
+		Invoke("OyunArasi", 2f);
 	}
 
 	public void OyunArasi()
@@ -419,10 +417,9 @@ public class RandomSpawn : MonoBehaviour
 		PolyAnalytics.inst.RecordGamePlayed(Score.Value);
 		if(Score.Value > 0)
 		{
-			string androidLeaderboard1Id = PolyPlatform.inst.ANDROID_LEADERBOARD_1_ID;
-			PolyPlatform.inst.ReportScoreWithID(androidLeaderboard1Id, (long)Score.Value);
+			PolyPlatform.inst.ReportScoreWithID(PolyPlatform.inst.ANDROID_LEADERBOARD_1_ID, Score.Value);
 		}
-		PolyPlatform.inst.Score = (long)Score.Value;
+		PolyPlatform.inst.Score = Score.Value;
 		AchievementController(Score.Value);
 		GOGameOver.SetActive(false);
 		Score_.text = Score.Value.ToString();
@@ -471,28 +468,23 @@ public class RandomSpawn : MonoBehaviour
 
 	public void Unlock_Achi500Points()
 	{
-		string text = "ACHIEVEMENT_500_POINTS_ID";
-		PolyPlatform.inst.ReportProgress(text, 100.0);
+		PolyPlatform.inst.ReportProgress("ACHIEVEMENT_500_POINTS_ID", 100.0);
 	}
 
 	public void Unlock_Achi750Points()
 	{
-		string text = "ACHIEVEMENT_750_POINTS_ID";
-		PolyPlatform.inst.ReportProgress(text, 100.0);
+		PolyPlatform.inst.ReportProgress("ACHIEVEMENT_750_POINTS_ID", 100.0);
 	}
 
 	public void Unlock_AchiOver1000Points()
 	{
-		string text = "ACHIEVEMENT_OVER_1000_POINTS_ID";
-		PolyPlatform.inst.ReportProgress(text, 100.0);
+		PolyPlatform.inst.ReportProgress("ACHIEVEMENT_OVER_1000_POINTS_ID", 100.0);
 	}
 
 	public void Achi_PlayedGame()
 	{
-		string text = "ACHIEVEMENT_PLAYED_GAME_1_ID";
-		string text2 = "ACHIEVEMENT_PLAYED_GAME_2_ID";
-		PolyPlatform.inst.ReportProgressInc(text, 1.0);
-		PolyPlatform.inst.ReportProgressInc(text2, 1.0);
+		PolyPlatform.inst.ReportProgressInc("ACHIEVEMENT_PLAYED_GAME_1_ID", 1.0);
+		PolyPlatform.inst.ReportProgressInc("ACHIEVEMENT_PLAYED_GAME_2_ID", 1.0);
 	}
 
 	public void ShowPolyApps()

@@ -5,7 +5,7 @@ public class ZamanTopu : MonoBehaviour
 {
 	private void OnFingerDown(FingerDownEvent e)
 	{
-		this.ZKazan();
+		ZKazan();
 	}
 
 	private void ZKazan()
@@ -17,6 +17,6 @@ public class ZamanTopu : MonoBehaviour
 			ExtraZaman.inst.dur.Kill(false);
 		}
 		// Moves the ball off screen at once, since the duration is zero.
-		base.transform.DOMove(new Vector3(-1255f, -444f, 0f), 0f, false);
+		transform.DOMove(new Vector3(-1255f, -444f, 0f), 0f, false);
 	}
 }
