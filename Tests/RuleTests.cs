@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The rules that the jobs rest on: levels, the bar's height, the other-games filter, achievements, packing.</summary>
+/// <summary>The rules that the features rest on: levels, the bar's height, the other-games filter, achievements, packing.</summary>
 public class RuleTests : GameTest
 {
 	[Fact]

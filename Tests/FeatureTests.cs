@@ -4,8 +4,8 @@ using TMPro;
 using UnityEngine;
 using Xunit;
 
-/// <summary>One test a job, played through the start's scene with taps, waits and the back key.</summary>
-public class JobTests : GameTest
+/// <summary>One test a feature of the game, played through the start's scene with taps, waits and the back key.</summary>
+public class FeatureTests : GameTest
 {
 	[Fact]
 	public void LaunchRestoresTheSavedBestScoreItsLevelTheThemeTheSoundAndThePlayCount()
